@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.Threading;
 using BLL;
-using Microsoft.WindowsAzure.Diagnostics;
 using Microsoft.WindowsAzure.ServiceRuntime;
 using Microsoft.WindowsAzure.StorageClient;
 

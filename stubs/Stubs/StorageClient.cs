@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.WindowsAzure.StorageClient;
 using Queue = Microsoft.Azure.Storage.Queue;
+using Table = Microsoft.Azure.Cosmos.Table;
 
 namespace Microsoft.WindowsAzure
 {
@@ -24,7 +25,7 @@ namespace Microsoft.WindowsAzure
 
         public CloudTableClient CreateCloudTableClient()
         {
-            return new CloudTableClient(Azure.Cosmos.Table.CloudStorageAccountExtensions.CreateCloudTableClient(Azure.Cosmos.Table.CloudStorageAccount.Parse(connectionString)));
+            return new CloudTableClient(Table.CloudStorageAccountExtensions.CreateCloudTableClient(Table.CloudStorageAccount.Parse(connectionString)));
         }
     }
 }
@@ -87,9 +88,9 @@ namespace Microsoft.WindowsAzure.StorageClient
 
     public class CloudTableClient
     {
-        private readonly Azure.Cosmos.Table.CloudTableClient client;
+        private readonly Table.CloudTableClient client;
 
-        internal CloudTableClient(Azure.Cosmos.Table.CloudTableClient client)
+        internal CloudTableClient(Table.CloudTableClient client)
         {
             this.client = client;
         }
@@ -102,11 +103,11 @@ namespace Microsoft.WindowsAzure.StorageClient
     // last query, which is where it was read.
     public class TableServiceContext
     {
-        private readonly Azure.Cosmos.Table.CloudTableClient client;
+        private readonly Table.CloudTableClient client;
         private readonly List<Action> changes = new List<Action>();
         private string queriedTable;
 
-        internal TableServiceContext(Azure.Cosmos.Table.CloudTableClient client)
+        internal TableServiceContext(Table.CloudTableClient client)
         {
             this.client = client;
         }

@@ -89,11 +89,12 @@ namespace Tests
         }
 
         [Fact]
-        public void AddAnswerUpdatesTheRowWithTheSameKey()
+        public void AddAnswerUpdatesOnlyTheRowWithTheSameKey()
         {
             AnswersStorage.AddAnswer(new tableanswers { userid = user, questionid = 7, answerid = 71 });
             AnswersStorage.AddAnswer(new tableanswers { userid = user, questionid = 7, answerid = 71, iscorect = true });
-            Assert.True(AnswersStorage.GetAllAnswers(user).Single().iscorect);
+            AnswersStorage.AddAnswer(new tableanswers { userid = user, questionid = 77, answerid = 1 });
+            Assert.Equal(new[] { "7 71 True", "77 1 False" }, AnswersStorage.GetAllAnswers(user).OrderBy(a => a.questionid).Select(a => a.questionid + " " + a.answerid + " " + a.iscorect));
         }
 
         [Fact]

@@ -46,9 +46,9 @@ namespace BLL
         {
             get
             {
-                // Parts are joined without separators, so "u1", 12, 3 gives "u1123". iscorect is
-                // not part of the key.
-                return userid + questionid + answerid;
+                // Parts are joined with "_", so "u1", 12, 3 gives "u1_12_3". iscorect is not part
+                // of the key.
+                return userid + "_" + questionid + "_" + answerid;
             }
             set
             {

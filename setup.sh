@@ -11,7 +11,7 @@ dpkg -s mono-devel postgresql >/dev/null 2>&1 || {
 pg_ctlcluster 15 main status >/dev/null || pg_ctlcluster 15 main start
 runuser -u postgres -- psql -qc "CREATE ROLE quiz LOGIN PASSWORD 'quiz'" 2>/dev/null || true
 runuser -u postgres -- createdb -O quiz quiz 2>/dev/null || true
-PGOPTIONS=--client-min-messages=warning PGPASSWORD=quiz psql -q -h localhost -U quiz -v ON_ERROR_STOP=1 -f 001_BLL/schema.sql quiz
+PGOPTIONS=--client-min-messages=warning PGPASSWORD=quiz psql -q -h localhost -U quiz -v ON_ERROR_STOP=1 -f BLL/schema.sql quiz
 
 [ -x node_modules/.bin/azurite-queue ] || npm install --no-audit --no-fund
 up() { (exec 3<>/dev/tcp/127.0.0.1/$1) 2>/dev/null; }

@@ -44,8 +44,7 @@ namespace BLL
         }
         public static String Serialize(AnswerToQue answerToQue)
         {
-            String bff = Newtonsoft.Json.JsonConvert.SerializeObject(answerToQue);
-            return bff;
+            return JsonConvert.SerializeObject(answerToQue);
         }
         /// <summary>
         /// Fields absent from the JSON keep their defaults: null for UserID and 0 for the integer

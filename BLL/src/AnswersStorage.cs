@@ -21,24 +21,24 @@ namespace BLL
             var serviceContext = GetContext();
 
             //if we have the user - it means there is an update needed.
-            var character = (from e in serviceContext.CreateQuery<tableanswers>(TABLE_NAME)
-                             where e.PartitionKey == tableanswers.PartitionKey && e.RowKey == tableanswers.RowKey
-                             select e).FirstOrDefault();
+            var storedAnswer = (from e in serviceContext.CreateQuery<tableanswers>(TABLE_NAME)
+                                where e.PartitionKey == tableanswers.PartitionKey && e.RowKey == tableanswers.RowKey
+                                select e).FirstOrDefault();
 
             // The update branch sends the entity read by this context, which tracks it; the
             // passed-in object is only a source of values.
-            if (character == null)
+            if (storedAnswer == null)
             {
                 serviceContext.AddObject(TABLE_NAME, tableanswers);
                 serviceContext.SaveChanges();
             }
             else
             {
-                character.iscorect = tableanswers.iscorect;
-                character.answerid = tableanswers.answerid;
-                character.questionid = tableanswers.questionid;
+                storedAnswer.iscorect = tableanswers.iscorect;
+                storedAnswer.answerid = tableanswers.answerid;
+                storedAnswer.questionid = tableanswers.questionid;
 
-                serviceContext.UpdateObject(character);
+                serviceContext.UpdateObject(storedAnswer);
                 serviceContext.SaveChanges();
             }
         }
@@ -50,7 +50,7 @@ namespace BLL
         {
             var serviceContext = GetContext();
 
-            var answers = from customer in serviceContext.CreateQuery<tableanswers>(TABLE_NAME) where customer.userid == userID select customer;
+            var answers = from answer in serviceContext.CreateQuery<tableanswers>(TABLE_NAME) where answer.userid == userID select answer;
 
             return answers.ToList();
         }

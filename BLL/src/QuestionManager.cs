@@ -9,7 +9,7 @@ namespace BLL
 {
     public partial class QuestionManager
     {
-        public Question GetAquestion(int quiestonID)
+        public Question GetAquestion(int questionID)
         {
             using (var ctx = new dbRazorQuizDataContext())
             {
@@ -20,7 +20,7 @@ namespace BLL
                 ctx.LoadOptions = loadoptions;
 
                 var question = ctx.Questions
-                    .FirstOrDefault(d => d.QuestionID == quiestonID);
+                    .FirstOrDefault(d => d.QuestionID == questionID);
                 return question;
             }
         }
